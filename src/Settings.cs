@@ -26,10 +26,10 @@ namespace PocketSettings
 
 		public Settings()
 		{
-			// CodeBase is a URI-style path of the executing assembly, so the file sits next to the
-			// program rather than in the working directory.
-			m_settingspath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-			m_settingspath += @"\Settings.xml";
+			// Location is the file path of the executing assembly, so the file sits next to the
+			// library rather than in the working directory.
+			m_settingspath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+			m_settingspath = Path.Combine(m_settingspath, "Settings.xml");
 			m_settings = new NameValueCollection();
 
 			//if file does not exist, create it
