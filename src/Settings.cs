@@ -73,10 +73,10 @@ namespace PocketSettings
 			// comment or other node would be read instead.
 			nodes = root.ChildNodes.Item(0).ChildNodes;
 
+			// Start over, so a reload holds what the file holds and nothing held before.
+			m_settings.Clear();
 			foreach(XmlNode node in nodes)
 			{
-				// Add appends rather than replaces, so calling LoadSettings again duplicates every
-				// key as comma-joined values.
 				m_settings.Add(node.Attributes["key"].Value,node.Attributes["value"].Value);
 			}
 		}

@@ -83,6 +83,16 @@ namespace PocketSettings.Tests
 		}
 
 		[Fact]
+		public void ReloadGivesTheFileValuesNotDoubled()
+		{
+			WriteFile("\t\t<add key=\"A\" value=\"1\"/>\n");
+			Settings settings = new Settings();
+			WriteFile("\t\t<add key=\"A\" value=\"2\"/>\n");
+			settings.LoadSettings();
+			Assert.Equal("2", settings.getSetting("A"));
+		}
+
+		[Fact]
 		public void LoadWithoutFileThrows()
 		{
 			Settings settings = Fresh();
