@@ -1,6 +1,5 @@
 using System.IO;
 using System.Xml;
-using PocketSettings;
 using Xunit;
 
 namespace PocketSettings.Tests
@@ -30,8 +29,10 @@ namespace PocketSettings.Tests
 			Assert.Empty(settings.AllSettings);
 			XmlDocument doc = new XmlDocument();
 			doc.Load(m_file);
-			Assert.Equal("appSettings", doc.SelectSingleNode("/configuration/*").Name);
-			Assert.False(doc.DocumentElement.FirstChild.HasChildNodes);
+			Assert.Equal("configuration", doc.DocumentElement.Name);
+			XmlNode appSettings = doc.DocumentElement.FirstChild;
+			Assert.Equal("appSettings", appSettings.Name);
+			Assert.False(appSettings.HasChildNodes);
 
 			WriteFile("\t\t<add key=\"Key1\" value=\"Value1\"/>\n\t\t<add key=\"Key2\" value=\"Value2\"/>\n");
 			settings = new Settings();
