@@ -69,15 +69,18 @@ namespace PocketSettings
 			doc.XmlResolver = null;
 			doc.Load(m_settingspath);
 			root = doc.DocumentElement;
-			// Only the first child of the root is read, so appSettings must come first; a leading
-			// comment or other node would be read instead.
-			nodes = root.ChildNodes.Item(0).ChildNodes;
+			// appSettings is found by name, so a comment or other node before it is passed over.
+			nodes = root["appSettings"].ChildNodes;
 
 			// Start over, so a reload holds what the file holds and nothing held before.
 			m_settings.Clear();
+			// Comments and other non-element nodes are skipped; a missing key or value attribute reads as "".
 			foreach(XmlNode node in nodes)
 			{
-				m_settings.Add(node.Attributes["key"].Value,node.Attributes["value"].Value);
+				if(node.NodeType == XmlNodeType.Element)
+				{
+					m_settings.Add(((XmlElement)node).GetAttribute("key"),((XmlElement)node).GetAttribute("value"));
+				}
 			}
 		}
 

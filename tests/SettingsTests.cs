@@ -39,6 +39,14 @@ namespace PocketSettings.Tests
 			Assert.Equal(2, settings.AllSettings.Count);
 			Assert.Equal("Value1", settings.getSetting("Key1"));
 			Assert.Equal("Value2", settings.getSetting("Key2"));
+
+			// A hand-edited file: comments before and inside appSettings, an add without a value.
+			File.WriteAllText(m_file, "<configuration>\n\t<!-- a -->\n\t<appSettings>\n\t\t<!-- b -->\n"
+				+ "\t\t<add key=\"Key1\" value=\"Value1\"/>\n\t\t<add key=\"Key2\"/>\n\t</appSettings>\n</configuration>\n");
+			settings = new Settings();
+			Assert.Equal(2, settings.AllSettings.Count);
+			Assert.Equal("Value1", settings.getSetting("Key1"));
+			Assert.Equal("", settings.AllSettings["Key2"]);
 		}
 
 		[Fact]
